@@ -1,0 +1,13 @@
+using System;
+
+namespace evsaza
+{
+    /// <summary>
+    /// Flags, so more reasons can be added as further bits.
+    /// </summary>
+    [Flags]
+    public enum EBlockReason
+    {
+        LogginIn = 1
+    }
+}
