@@ -1569,7 +1569,7 @@ namespace evsaza
                     // Stuff that Android does
 
                     break;
-                case Device.WinPhone:
+                case "WinPhone":
                     // Stuff that Windows Phones do
                     break;
             }
@@ -1588,7 +1588,7 @@ namespace evsaza
                     // Stuff that Android does
 
                     break;
-                case Device.WinPhone:
+                case "WinPhone":
                     // Stuff that Windows Phones do
                     break;
             }

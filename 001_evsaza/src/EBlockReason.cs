@@ -8,6 +8,7 @@ namespace evsaza
     [Flags]
     public enum EBlockReason
     {
+        None = 0,
         LogginIn = 1
     }
 }

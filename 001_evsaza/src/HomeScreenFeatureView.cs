@@ -219,7 +219,7 @@ namespace evsaza
         /// <summary>
         /// The icon and text are centred together as one vertical stack over the whole card.
         /// </summary>
-        StackLayout PlayVideoIconAndTextOverlay(int fontSize = 20, int imageSizePx = 25)
+        public static StackLayout PlayVideoIconAndTextOverlay(int fontSize = 20, int imageSizePx = 25)
         {
             var stack = new StackLayout() { Orientation = StackOrientation.Vertical };
             stack.VerticalOptions = LayoutOptions.CenterAndExpand;

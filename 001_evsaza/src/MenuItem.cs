@@ -102,7 +102,7 @@ namespace evsaza
             private set;
         }
 
-        public MenuItemClickedEventArgs(MenuItem menuItem, EventArgs clickedEventArgs)
+        public MenuItemClickedEventArgs(MenuItem menuItem, EventArgs clickedEventArgs = null)
         {
             MenuItem = menuItem;
             ClickedEventArgs = clickedEventArgs;
