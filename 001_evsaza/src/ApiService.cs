@@ -18,7 +18,7 @@ namespace evsaza
 
         private HttpClient _client;
 
-        private static string BaseUri => $"https://clubtv.example/wp-json/clubtv/{API_VERSION}";
+        private static string BaseUri => $"{Environment.GetEnvironmentVariable("CLUBTV_URL") ?? "https://clubtv.example"}/wp-json/clubtv/{API_VERSION}";
         private static string VideosUri => $"{BaseUri}/videos";
         private static string CategoriesUri => $"{BaseUri}/categories";
         private static string LatestFixtureUri => $"{BaseUri}/fixtures/latest";

@@ -51,7 +51,7 @@ namespace evsaza.Droid
             FormsVideoPlayer.Init("VIDEO_PLAYER_LICENSE_KEY");
             TintedImageRenderer.Init();
             
-            Metrics.Init(Resources);
+            Metrics.Init(Resources.DisplayMetrics.WidthPixels, Resources.DisplayMetrics.HeightPixels, Resources.DisplayMetrics.Density);
             // Reuses an existing App instance; OnBackPressed sets the field to null before ending
             // the process.
             if (_app == null)
