@@ -107,7 +107,7 @@ namespace evsaza
 
         public async Task<string> GetFixtureImage()
         {
-            string imageUrl = "";
+            string imageUrl = null;
             try
             {
                 string uri = FixtureImageUri + "?api_key=" + API_KEY;

@@ -861,12 +861,13 @@ namespace evsaza
 
             // Competitions are always fetched as page 1 with up to 100 items, and the list is not
             // paged.
-            var videos = await ApiService.GetVideosTest("Competition", currentVideoPage, 100);
+            var videos = await ApiService.GetVideosTest("Competitions", currentVideoPage, 100);
             numberOfVideos = videos.Count;
             // This count is truncated, unlike the rounded-up count in PopulateVideos. For example,
             // 17 entries give 2 pages, not 3.
             numberOfVideoPages = numberOfVideos / 8;
 
+            _competitionList.Clear();
 
             foreach (evsaza.ApiModels.Video x in videos)
             {
@@ -875,7 +876,7 @@ namespace evsaza
                 VideoData videoData = new VideoData
                 {
                     ImageUrl = x.Host.Thumbnail,
-
+                    Title = x.Title,
                     VideoId = x.Id
                 };
 
@@ -908,7 +909,6 @@ namespace evsaza
 
 
 
-                // Entries are added to _competitionList without clearing it first.
                 _competitionList.AddCompetition(videoData);
 
             }

@@ -22,6 +22,7 @@ namespace evsaza
             MenuItem.Interviews,
             MenuItem.Features,
             MenuItem.Classic,
+            MenuItem.Competitions,
             MenuItem.Logout
         };
 

@@ -147,6 +147,7 @@ namespace evsaza
             }
 
             var videoData = new VideoData();
+            videoData.Title = video.Title;
             videoData.ImageUrl = video.Host.Thumbnail;
             try
             {

@@ -183,6 +183,8 @@ namespace evsaza
 			stack.Children.Add(passGrid);
 			stack.Children.Add(rememberGrid);
 			stack.Children.Add(_loginButton);
+			stack.Children.Add(orStack);
+			stack.Children.Add(_subscribeButton);
 		}
 
         void HandleBlockedStateMutation(EBlockReason preMutation, EBlockReason postMutation)

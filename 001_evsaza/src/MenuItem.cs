@@ -63,6 +63,7 @@ namespace evsaza
         /// laying them out by weight or icon must handle that.
         /// </summary>
         public static readonly MenuItem Classic = new MenuItem("CLASSIC", EVideoCategory.Classic, true);
+        public static readonly MenuItem Competitions = new MenuItem("COMPETITIONS", EVideoCategory.Competition, true) { CompetitionScreen = true };
         public static readonly MenuItem Home = new MenuItem("HOME", EVideoCategory.None, true);
         public static readonly MenuItem Logout = new MenuItem("LOGOUT", EVideoCategory.None, true);
 

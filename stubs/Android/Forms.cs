@@ -1,7 +1,7 @@
 // Plain stand-in of Xamarin.Forms' Android platform (Forms.Init, FormsAppCompatActivity): it does
-// the host's part without a device. The main thread, timers and animations (finished at once),
-// links (printed as "opens URL"), the app's private storage and Application.Properties kept there,
-// and alerts, which wait for the user's answer in PendingAlert.
+// the host's part without a device: the main thread, timers and animations (each finished on its
+// next frame), links (printed as "opens URL"), the app's private storage and Application.Properties
+// kept there, and alerts, which wait for the user's answer in PendingAlert.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,7 +41,7 @@ namespace Xamarin.Forms
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
-            StorageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), activity.GetType().Assembly.GetName().Name);
+            StorageFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), activity.GetType().Assembly.GetName().Name);
             Directory.CreateDirectory(StorageFolder);
 
             Device.PlatformServices = new AndroidPlatformServices();
@@ -61,7 +61,7 @@ namespace Xamarin.Forms
             public string RuntimePlatform => Device.Android;
 
             public void BeginInvokeOnMainThread(Action action) => Looper.Post(action);
-            public Ticker CreateTicker() => new InstantTicker();
+            public Ticker CreateTicker() => new FrameTicker();
             public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();
             public string GetHash(string input) => GetMD5Hash(input);
             public string GetMD5Hash(string input) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(input)));
@@ -76,13 +76,39 @@ namespace Xamarin.Forms
         }
 
         /// <summary>
-        /// No frames are drawn, so every animation finishes at once.
+        /// No frames are drawn: while animations run, each turn of the main thread is one frame
+        /// that moves time past any animation's length, so each animation finishes on its next
+        /// frame, after the work already posted, as it finishes later on a device.
         /// </summary>
-        class InstantTicker : Ticker
+        class FrameTicker : Ticker
         {
-            public override bool SystemEnabled => false;
-            protected override void EnableTimer() { }
-            protected override void DisableTimer() { }
+            const int FrameStepMs = 10000;
+            bool _enabled;
+            bool _framePosted;
+
+            protected override void EnableTimer()
+            {
+                _enabled = true;
+                PostFrame();
+            }
+
+            protected override void DisableTimer()
+            {
+                _enabled = false;
+            }
+
+            void PostFrame()
+            {
+                if (_framePosted) { return; }
+                _framePosted = true;
+                Looper.Post(() =>
+                {
+                    _framePosted = false;
+                    if (!_enabled) { return; }
+                    SendSignals(FrameStepMs);
+                    if (_enabled) { PostFrame(); }
+                });
+            }
         }
 
         class SystemResourcesProvider : ISystemResourcesProvider
@@ -142,10 +168,12 @@ namespace Xamarin.Forms.Platform.Android
         public static int ToolbarResource { get; set; }
 
         /// <summary>
-        /// Starts the app as Android's start does.
+        /// Shows the app's page, whose alerts then reach the host, and starts the app as Android's
+        /// start does.
         /// </summary>
         protected void LoadApplication(Application application)
         {
+            ((IVisualElementController)application.MainPage).IsPlatformEnabled = true;
             application.SendStart();
         }
     }

@@ -91,15 +91,17 @@ namespace evsaza.Tests
 
         readonly Process _process;
         readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+        readonly bool _ownStorage;
 
         public string Screen { get; private set; }
         public string Storage { get; }
 
         /// <summary>
-        /// Starts the app with its own storage folder, or the one given to start it again.
+        /// Starts the app with a storage folder of its own, or in the one given.
         /// </summary>
         public LauncherProcess(string apiUrl, string storage = null, bool offline = false)
         {
+            _ownStorage = storage == null;
             Storage = storage ?? Directory.CreateTempSubdirectory("evsaza-").FullName;
             var start = new ProcessStartInfo(offline ? "unshare" : "dotnet")
             {
@@ -125,11 +127,32 @@ namespace evsaza.Tests
             Screen = ReadScreen();
         }
 
+        /// <summary>
+        /// From the landing screen to the home screen as a data file customer.
+        /// </summary>
+        public string LogIn()
+        {
+            Send("tap LOGIN +");
+            Send("type Email Address = fan@club.example");
+            Send("type Password = riverside-1895");
+            return Send("tap LOGIN +");
+        }
+
         public string Send(string command)
         {
             _process.StandardInput.WriteLine(command);
             _process.StandardInput.Flush();
             return Screen = ReadScreen();
+        }
+
+        /// <summary>
+        /// True when the command ends the app, with input still open.
+        /// </summary>
+        public bool QuitsOn(string command)
+        {
+            _process.StandardInput.WriteLine(command);
+            _process.StandardInput.Flush();
+            return _process.WaitForExit((int)Timeout.TotalMilliseconds) && _process.ExitCode == 0;
         }
 
         /// <summary>
@@ -164,7 +187,10 @@ namespace evsaza.Tests
                 _process.Kill();
             }
             _process.WaitForExit();
-            Directory.Delete(Storage, true);
+            if (_ownStorage)
+            {
+                Directory.Delete(Storage, true);
+            }
         }
     }
 }
