@@ -26,7 +26,6 @@ namespace Android.App
 
         public Window Window { get; } = new Window();
         public Resources Resources { get; } = new Resources();
-        public bool IsFinishing { get; private set; }
 
         public ScreenOrientation RequestedOrientation
         {
@@ -52,14 +51,11 @@ namespace Android.App
         {
         }
 
+        /// <summary>
+        /// Android finishes the activity here; nothing is left to show after it.
+        /// </summary>
         public virtual void OnBackPressed()
         {
-            Finish();
-        }
-
-        public void Finish()
-        {
-            IsFinishing = true;
         }
     }
 }
@@ -140,16 +136,16 @@ namespace Android.Views
 
     public class Window
     {
-        public WindowManagerFlags Flags { get; private set; }
+        WindowManagerFlags _flags;
 
         public void AddFlags(WindowManagerFlags flags)
         {
-            Flags |= flags;
+            _flags |= flags;
         }
 
         public void ClearFlags(WindowManagerFlags flags)
         {
-            Flags &= ~flags;
+            _flags &= ~flags;
         }
     }
 }

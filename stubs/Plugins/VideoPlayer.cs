@@ -44,7 +44,7 @@ namespace Octane.Xamarin.Forms.VideoPlayer.Android
 {
     public static class FormsVideoPlayer
     {
-        public static bool IsLicensed { get; private set; }
+        internal static bool IsLicensed { get; private set; }
 
         /// <summary>
         /// The real player asks its licence server about the key. No licence server can be asked
