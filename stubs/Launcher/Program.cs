@@ -13,7 +13,7 @@ namespace Launcher
 {
     public static class Program
     {
-        static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(150);
+        static readonly TimeSpan QuietTime = TimeSpan.FromMilliseconds(250);
         static readonly TimeSpan SettleTimeout = TimeSpan.FromSeconds(30);
 
         public static int Main(string[] args)

@@ -38,7 +38,7 @@ namespace evsaza.Tests
                 Assert.Contains("] label: MATCHES 1/3\n", app.Send("tap back_icon.png"));
 
                 // A tap on an arrow drops footer taps until App.globalUpdate lets them again (2.5 s).
-                Thread.Sleep(2600);
+                Thread.Sleep(3000);
                 Assert.Contains("label: CLASSIC", app.Send("tap MORE"));
                 string classic = app.Send("tap CLASSIC");
                 Assert.Contains("] label: CLASSIC\n", classic);
