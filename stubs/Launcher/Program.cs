@@ -24,13 +24,14 @@ namespace Launcher
                 return 2;
             }
             // Like an installed package, the app brings its own assemblies beside it.
-            string appFolder = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(args[0]));
+            string appPath = System.IO.Path.GetFullPath(args[0]);
+            string appFolder = System.IO.Path.GetDirectoryName(appPath);
             System.Runtime.Loader.AssemblyLoadContext.Default.Resolving += (context, name) =>
             {
                 string file = System.IO.Path.Combine(appFolder, name.Name + ".dll");
                 return System.IO.File.Exists(file) ? context.LoadFromAssemblyPath(file) : null;
             };
-            var assembly = Assembly.LoadFrom(System.IO.Path.GetFullPath(args[0]));
+            var assembly = Assembly.LoadFrom(appPath);
             var activityType = assembly.GetTypes().Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
 
             Activity activity = null;
