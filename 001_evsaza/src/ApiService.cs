@@ -74,7 +74,7 @@ namespace evsaza
                 string uri = UserCanWatchUri + "/" + userId + "/can-watch/" + videoId + "?api_key=" + API_KEY;
                 Task<HttpResponseMessage> requestTask = _client.GetAsync(uri);
                 var responseTask = Task.Run(() => requestTask);
-                string jsonResponse = await responseTask.Result.Content.ReadAsStringAsync();
+                string jsonResponse = await (await responseTask).Content.ReadAsStringAsync();
                 JObject json = JObject.Parse(jsonResponse);
                 return json.SelectToken("canViewVideo").ToObject<bool>();
             }
@@ -296,25 +296,22 @@ namespace evsaza
 
                 if (take is object)
                 {
-                    categoryParams += $"take={take.Value}";
+                    categoryParams += $"take={take.Value}&";
                 }
 
                 if (skip is object)
                 {
-                    categoryParams += $"skip={skip.Value}";
+                    categoryParams += $"skip={skip.Value}&";
                 }
 
                 if (viewableBy is object)
                 {
-                    categoryParams += $"viewable-by={viewableBy.Value}";
+                    categoryParams += $"viewable-by={viewableBy.Value}&";
                 }
 
-                if (query != "?")
-                {
-                    uri += query;
-                }
+                query += categoryParams;
 
-                uri += "?api_key=" + API_KEY;
+                uri += query + "api_key=" + API_KEY;
 
                 HttpResponseMessage message = await _client.GetAsync(uri, cancellationToken);
                 message.EnsureSuccessStatusCode();

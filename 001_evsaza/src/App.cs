@@ -857,6 +857,8 @@ namespace evsaza
         private async Task PopulateCompetitions()
         {
             currentVideoPage = 1;
+            // The page count below is shared, so the next category list counts its own again.
+            currentMenuItem = MenuItem.Competitions;
             SetScreenLayout(EScreenLayout.All);
 
             // Competitions are always fetched as page 1 with up to 100 items, and the list is not
@@ -900,7 +902,7 @@ namespace evsaza
 
                 if (x.Links != null)
                 {
-                    if (x.Links.Sd[0] != null)
+                    if (x.Links.Sd?.FirstOrDefault() != null)
                     {
                         videoData.Link = x.Links.Sd[0].Link;
                     }
@@ -978,7 +980,7 @@ namespace evsaza
 
                 if (x.Links != null)
                 {
-                    if (x.Links.Sd[0] != null)
+                    if (x.Links.Sd?.FirstOrDefault() != null)
                     {
                         videoData.Link = x.Links.Sd[0].Link;
                     }
@@ -1110,9 +1112,8 @@ namespace evsaza
 
 
                 // Where SD links exist, the first one replaces the host URL as the playback link.
-                // The null check applies to the element only, so an empty Sd array throws here.
                 if (x.Links != null) { 
-                    if (x.Links.Sd[0] != null)
+                    if (x.Links.Sd?.FirstOrDefault() != null)
                     {
                         videoData.Link = x.Links.Sd[0].Link;
                     }
@@ -1324,8 +1325,7 @@ namespace evsaza
 
         /// <summary>
         /// Adds the player on top of _rootGrid, over the whole page. If a video is already playing
-        /// it returns without starting another, but by then a new VideoView has already replaced
-        /// the static reference.
+        /// it returns without starting another, and the playing view stays the static reference.
         /// </summary>
         public async Task PlayEmbeddedVideo(VideoData videoData)
         {
@@ -1337,11 +1337,6 @@ namespace evsaza
             }
             
 
-            // The view is created before the _playingVideo check, so this happens even when the
-            // method then returns early.
-            _videoView = new VideoView();
-            _videoView.Init();
-
             url = videoData.Link;
 
 
@@ -1352,8 +1347,22 @@ namespace evsaza
                     return;
             }
 
+            _videoView = new VideoView();
+            _videoView.Init();
+
                 _playingVideo = true;
-            _videoView.Play(url);
+            try
+            {
+                _videoView.Play(url);
+            }
+            catch (Exception)
+            {
+                // The caller may fall back to another player; a later embedded play must not
+                // find the flags still set.
+                _playingVideo = false;
+                playingVideo = false;
+                throw;
+            }
             
 
             List<Task> transitionTasks = new List<Task>();
@@ -1403,9 +1412,9 @@ namespace evsaza
         }
 
         /// <summary>
-        /// Only signed-in users are checked. CanWatch is blocked on through .Result, which holds
-        /// the calling thread until the request completes. If embedded playback throws, the link is
-        /// opened externally through PlayVideo instead.
+        /// Only signed-in users are checked. CanWatch is awaited, so the calling thread is free while
+        /// the request runs. If embedded playback throws, the link is opened externally through
+        /// PlayVideo instead.
         /// </summary>
         private async void HandleThumbnailClicked(VideoData videoData)
         {
@@ -1413,7 +1422,7 @@ namespace evsaza
             if (currentUser != null)
             {
                 var canWatch = App.ApiService.CanWatch(videoData.VideoId, System.Convert.ToInt32(currentUser.Id));
-                if (canWatch.Result)
+                if (await canWatch)
                 {
 
                     try
@@ -1473,7 +1482,7 @@ namespace evsaza
 
             if (currentUser != null) {
                 var canWatch = App.ApiService.CanWatch(thumbnail.VideoData.VideoId, System.Convert.ToInt32(currentUser.Id));
-                if (canWatch.Result)
+                if (await canWatch)
                 {
 
                     try

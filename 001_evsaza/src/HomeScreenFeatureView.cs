@@ -211,8 +211,9 @@ namespace evsaza
         {
             if (Model != null)
             {
-                _homeTeamNameLabel.Text = "RIVERSIDE RL"; // hack
-                _awayTeamNameLabel.Text = Model.OpposingTeamName;
+                // The sides swap as in Populate, so the names stay over their scores.
+                _homeTeamNameLabel.Text = Model.IsHome ? "RIVERSIDE RL" : Model.OpposingTeamName; // hack
+                _awayTeamNameLabel.Text = Model.IsHome ? Model.OpposingTeamName : "RIVERSIDE RL";
             }
         }
 

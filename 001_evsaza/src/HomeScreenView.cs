@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -145,6 +146,11 @@ namespace evsaza
                 App.isConnected = false;
                 return;
             }
+            // Without a featured video there is nothing to fill the card from.
+            if (video == null)
+            {
+                return;
+            }
 
             var videoData = new VideoData();
             videoData.Title = video.Title;
@@ -167,7 +173,7 @@ namespace evsaza
             videoData.Link = video.Host.Url;
             if (video.Links != null)
             {
-                if (video.Links.Sd[0] != null)
+                if (video.Links.Sd?.FirstOrDefault() != null)
                 {
                     videoData.Link = video.Links.Sd[0].Link;
                 }

@@ -20,6 +20,7 @@ namespace evsaza
         private const string KEY_IS_REMEMBERED  = "IS_REMEMBERED";
         private const string KEY_EMAIL          = "EMAIL";
         private const string KEY_PASSWORD       = "PASSWORD";
+        private const string KEY_USER_ID        = "USER_ID";
 
         public User User
         {
@@ -34,28 +35,45 @@ namespace evsaza
                                      Application.Current.Properties[KEY_EMAIL] as string :
                                      null;
 
-        public string CachedPassword => Application.Current.Properties.ContainsKey(KEY_PASSWORD) ?
-                                        Application.Current.Properties[KEY_PASSWORD] as string :
-                                        null;
+        public string CachedUserId => Application.Current.Properties.ContainsKey(KEY_USER_ID) ?
+                                      Application.Current.Properties[KEY_USER_ID] as string :
+                                      null;
 
         public async Task ForgetToRememberWtf()
         {
             Application.Current.Properties.Remove(KEY_IS_REMEMBERED);
             Application.Current.Properties.Remove(KEY_EMAIL);
             Application.Current.Properties.Remove(KEY_PASSWORD);
+            Application.Current.Properties.Remove(KEY_USER_ID);
             await Application.Current.SavePropertiesAsync();
         }
 
-        public async Task Remember(string email, string password)
+        /// <summary>
+        /// Keeps the id the club's API gave at sign-in, never the password.
+        /// </summary>
+        public async Task Remember(string email, string userId)
         {
             Application.Current.Properties[KEY_EMAIL] = email;
-            Application.Current.Properties[KEY_PASSWORD] = password;
+            Application.Current.Properties[KEY_USER_ID] = userId;
+            Application.Current.Properties.Remove(KEY_PASSWORD);
             Application.Current.Properties[KEY_IS_REMEMBERED] = true;
             await Application.Current.SavePropertiesAsync();
         }
 
-        public async Task<bool> LoginWithCached()
-            => await Login(CachedEmail, CachedPassword);
+        /// <summary>
+        /// Signs the remembered user in again from the kept id. As a sign-in, it needs the
+        /// connection found at start.
+        /// </summary>
+        public Task<bool> LoginWithCached()
+        {
+            if (CachedUserId == null || !App.isConnected)
+            {
+                return Task.FromResult(false);
+            }
+            User = new User(CachedUserId, CachedEmail, null, true);
+            App.currentUser = User;
+            return Task.FromResult(true);
+        }
 
         public async Task<bool> Login(string email, string password)
         {

@@ -147,7 +147,7 @@ namespace evsaza
                     OnLogin?.Invoke();
                     if(_rememberMe.IsChecked)
                     {
-                        await LoginController.Instance.Remember(email, password);
+                        await LoginController.Instance.Remember(email, LoginController.Instance.User.Id);
                     }
                 }
             });

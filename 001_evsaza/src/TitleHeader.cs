@@ -327,10 +327,10 @@ namespace evsaza
                 return;
             }
 
-            // Opacity and the one-time callback are left as they are; only visibility and the flag
-            // change.
+            // Opacity is left as it is; visibility, the flag and the one-time callback change.
             _backButton.IsVisible = false;
             _shouldBackButtonBeShown = false;
+            _oneTimeBackButtonCallback = null;
         }
 
         public void DisplayLogo()

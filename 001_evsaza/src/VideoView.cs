@@ -17,6 +17,8 @@ namespace evsaza
 
         private BackOverlay backOverlay;
 
+        private bool _isClosed;
+
         /// <summary>
         /// Gets the content of the Video view.
         /// </summary>
@@ -54,7 +56,7 @@ namespace evsaza
             };
 
             // GetBackOverlay also assigns the backOverlay field itself and starts the one-second
-            // timer, so each Init call adds another timer.
+            // timer, which runs until StopAndClose.
             backOverlay = GetBackOverlay();
             backOverlay.Content.GestureRecognizers.Add(new TapGestureRecognizer
             {
@@ -131,7 +133,8 @@ namespace evsaza
         /// </summary>
         public void StopAndClose()
         {
-            // Pausing keeps the player and its source, so Play can be called again with a new URL.
+            // Pausing keeps the player and its source. The close button's timer ends with this
+            // call, so each new video gets a new VideoView, as App gives it.
             _videoPlayer.Pause();            
             _videoPlayer.ScaleTo(0, 250); //shrink out
 
@@ -139,6 +142,8 @@ namespace evsaza
             DependencyService.Get<IOrientation>().SetPortrait();     //set Android
 
             App.ForcePortrait();
+
+            _isClosed = true;
         }
 
         /// <summary>
@@ -170,11 +175,10 @@ namespace evsaza
                 HeightRequest = HEADER_ICON_SIZE
             });
 
-            // Runs once a second for the life of the app, because the callback always returns
-            // true. Each tick takes one second off ShowTimer and fades the button in or out when
-            // ShowTimer crosses zero.
+            // Runs once a second on the main thread until StopAndClose. Each tick takes one second
+            // off ShowTimer and fades the button in or out when ShowTimer crosses zero.
             Device.StartTimer(TimeSpan.FromSeconds(1), () => {
-                Task.Run(async () =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
                     
                     // Clamped at zero so that repeated ticks with no tap never push the countdown
@@ -206,7 +210,7 @@ namespace evsaza
                     }
 
                 });
-                return true;
+                return !_isClosed;
             });
 
             return this.backOverlay;

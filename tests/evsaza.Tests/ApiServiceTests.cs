@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -29,6 +30,15 @@ namespace evsaza.Tests
             Assert.Equal(new[] { 8, 8, 1 }, new[] { page1.Count, page2.Count, page3.Count });
             Assert.All(page1.Concat(page2).Concat(page3), v => Assert.Equal(26, v.Categories[0].Id));
             Assert.True(page1[7].Date > page2[0].Date && page2[7].Date > page3[0].Date);
+        }
+
+        [Fact]
+        public async Task GetVideosAsksForTheCategoriesGiven()
+        {
+            var videos = await _service.GetVideos(CancellationToken.None, new[] { ApiModels.Category.Matches });
+
+            Assert.NotEmpty(videos);
+            Assert.All(videos, v => Assert.Equal(26, v.Categories[0].Id));
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace evsaza.Tests
@@ -37,11 +38,12 @@ namespace evsaza.Tests
     }
 
     /// <summary>
-    /// The club's API stand-in on a free port of 127.0.0.1.
+    /// The club's API stand-in on a free port of 127.0.0.1, serving data.json or a changed copy.
     /// </summary>
     public sealed class ClubApiServer : IDisposable
     {
         readonly Process _process;
+        readonly string _dataFile;
 
         public string Url { get; }
 
@@ -49,8 +51,16 @@ namespace evsaza.Tests
         {
         }
 
-        internal ClubApiServer(string dataFile)
+        internal ClubApiServer(Action<JsonObject> changeData)
         {
+            if (changeData != null)
+            {
+                var data = JsonNode.Parse(File.ReadAllText(Path.Combine(Built.Root, "stubs/ClubApi/data.json"))).AsObject();
+                changeData(data);
+                _dataFile = Path.GetTempFileName();
+                File.WriteAllText(_dataFile, data.ToJsonString());
+            }
+
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -59,9 +69,9 @@ namespace evsaza.Tests
             var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
             start.ArgumentList.Add(Built.Output("stubs/ClubApi", "ClubApi.dll"));
             start.ArgumentList.Add(port.ToString());
-            if (dataFile != null)
+            if (_dataFile != null)
             {
-                start.ArgumentList.Add(dataFile);
+                start.ArgumentList.Add(_dataFile);
             }
             _process = Process.Start(start);
             string line = _process.StandardOutput.ReadLine();
@@ -73,6 +83,10 @@ namespace evsaza.Tests
         {
             _process.Kill();
             _process.WaitForExit();
+            if (_dataFile != null)
+            {
+                File.Delete(_dataFile);
+            }
         }
     }
 

@@ -1,4 +1,4 @@
-using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -32,27 +32,41 @@ namespace evsaza.Tests
         [Fact]
         public void WithoutALatestFixtureHomeShowsTheFeaturedVideoAndATapPlaysIt()
         {
-            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(Built.Root, "stubs/ClubApi/data.json"))).AsObject();
-            data.Remove("latest_fixture");
-            string dataFile = Path.GetTempFileName();
-            File.WriteAllText(dataFile, data.ToJsonString());
-            try
+            using (var api = new ClubApiServer(data => data.Remove("latest_fixture")))
+            using (var app = new LauncherProcess(api.Url))
             {
-                using (var api = new ClubApiServer(dataFile))
-                using (var app = new LauncherProcess(api.Url))
-                {
-                    string home = app.LogIn();
-                    Assert.Contains("label: FEATURE - Inside the academy\n", home);
-                    Assert.Contains("label: 4m 0s\n", home);
+                string home = app.LogIn();
+                Assert.Contains("label: FEATURE - Inside the academy\n", home);
+                Assert.Contains("label: 4m 0s\n", home);
 
-                    string playing = app.Send("tap PLAY VIDEO");
-                    Assert.Contains("orientation: Landscape", playing);
-                    Assert.Contains("video: https://video.club.example/1018/sd.mp4 (unlicensed)", playing);
-                }
+                string playing = app.Send("tap PLAY VIDEO");
+                Assert.Contains("orientation: Landscape", playing);
+                Assert.Contains("video: https://video.club.example/1018/sd.mp4 (unlicensed)", playing);
             }
-            finally
+        }
+
+        [Fact]
+        public void VideosWithoutSdLinksPlayTheirHostLinkAndNoFeaturedVideoKeepsHomeOpen()
+        {
+            // The featured video (1018) and a free match (1002) come with empty SD link lists.
+            using (var api = new ClubApiServer(data =>
             {
-                File.Delete(dataFile);
+                foreach (var video in data["videos"].AsArray().Where(v => (int)v["id"] == 1018 || (int)v["id"] == 1002))
+                {
+                    video["links"]["sd"] = new JsonArray();
+                }
+            }))
+            using (var app = new LauncherProcess(api.Url))
+            {
+                Assert.Contains("label: LATEST RESULT", app.LogIn());
+                app.Send("tap MATCHES");
+                Assert.Contains("video: https://video.club.example/1002 (unlicensed)", app.Send("tap Riverside RL v Wigan Warriors highlights"));
+            }
+            using (var api = new ClubApiServer(data => data["videos"] = new JsonArray(data["videos"].AsArray().Where(v => (string)v["categories"][0]["name"] != "Features").Select(v => v.DeepClone()).ToArray())))
+            using (var app = new LauncherProcess(api.Url))
+            {
+                Assert.Contains("button: SUBSCRIBE +", app.Screen);
+                Assert.Equal(0, app.Exit());
             }
         }
     }

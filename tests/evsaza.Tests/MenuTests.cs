@@ -43,6 +43,7 @@ namespace evsaza.Tests
             using (var app = new LauncherProcess(_api.Url))
             {
                 app.LogIn();
+                app.Send("tap MATCHES");
                 app.Send("tap burger_icon.png");
                 string list = app.Send("tap COMPETITIONS");
                 Assert.Matches(@"label: 04-12-2026\n.*label: Challenge Cup round 3\n(.*\n)*.*label: 24-11-2026\n.*label: Nines tournament\n(.*\n)*.*label: 14-11-2026\n.*label: Youth cup final\n", list);
@@ -56,6 +57,9 @@ namespace evsaza.Tests
                 app.Send("tap HOME");
                 app.Send("tap burger_icon.png");
                 Assert.Single(Regex.Matches(app.Send("tap COMPETITIONS"), "label: Youth cup final"));
+
+                // The footer's MATCHES counts its pages again after the competitions.
+                Assert.Contains("] label: MATCHES 1/3\n", app.Send("tap MATCHES"));
             }
         }
 

@@ -100,6 +100,11 @@ namespace evsaza.Tests
                     app.Send("tap LOGIN +");
                     Assert.Equal(0, app.Exit());
                 }
+                Assert.DoesNotContain("riverside-1895", File.ReadAllText(Path.Combine(storage, "evsaza.Droid", "PropertyStore.forms")));
+                using (var app = new LauncherProcess(_api.Url, storage, offline: true))
+                {
+                    Assert.Contains("NO CONNECTION", app.Screen);
+                }
                 using (var app = new LauncherProcess(_api.Url, storage))
                 {
                     Assert.Contains("label: LATEST RESULT", app.Screen);

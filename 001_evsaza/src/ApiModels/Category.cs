@@ -18,7 +18,7 @@ namespace evsaza.ApiModels
         /// <summary>
         /// Callers iterating the presets get them in this order.
         /// </summary>
-        public static readonly Category[] All = new[] { Classic, Features, Interviews, Live, Matches, Youth };
+        public static readonly Category[] All = new[] { Classic, Competitions, Features, Interviews, Live, Matches, Youth };
 
 
         [JsonProperty("id")]
