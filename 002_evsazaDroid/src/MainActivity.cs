@@ -65,6 +65,17 @@ namespace evsaza.Droid
             }
         }
 
+        /// <summary>
+        /// A recreated activity subscribes again, so this one lets go of the messages here.
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            MessagingCenter.Unsubscribe<VideoView>(this, "backPressed");
+            MessagingCenter.Unsubscribe<VideoView>(this, "setPortrait");
+            MessagingCenter.Unsubscribe<VideoView>(this, "setLandscape");
+            base.OnDestroy();
+        }
+
         public override void OnBackPressed()
         {
             try

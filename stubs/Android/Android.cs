@@ -51,6 +51,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnDestroy()
+        {
+        }
+
         /// <summary>
         /// Android finishes the activity here; nothing is left to show after it.
         /// </summary>
