@@ -130,7 +130,7 @@ namespace evsaza.Tests
                 start.ArgumentList.Add("dotnet");
             }
             start.ArgumentList.Add(Built.Output("stubs/Launcher", "Launcher.dll"));
-            start.ArgumentList.Add(Built.Output("002_evsazaDroid", "evsaza.Droid.dll"));
+            start.ArgumentList.Add(Built.Output("evsaza.Droid", "evsaza.Droid.dll"));
             start.Environment["CLUBTV_URL"] = apiUrl;
             start.Environment["XDG_DATA_HOME"] = Storage;
             _process = Process.Start(start);
