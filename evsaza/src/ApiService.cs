@@ -72,9 +72,8 @@ namespace evsaza
             try
             {
                 string uri = UserCanWatchUri + "/" + userId + "/can-watch/" + videoId + "?api_key=" + API_KEY;
-                Task<HttpResponseMessage> requestTask = _client.GetAsync(uri);
-                var responseTask = Task.Run(() => requestTask);
-                string jsonResponse = await (await responseTask).Content.ReadAsStringAsync();
+                var response = await _client.GetAsync(uri);
+                string jsonResponse = await response.Content.ReadAsStringAsync();
                 JObject json = JObject.Parse(jsonResponse);
                 return json.SelectToken("canViewVideo").ToObject<bool>();
             }

@@ -934,8 +934,6 @@ namespace evsaza
         /// </summary>
         private async Task PopulateMoreVideos()
         {
-            int videoCount = 0;
-
             if (!currentMenuItem.InvokesVideoPopulation)
                 return;
 
@@ -946,7 +944,6 @@ namespace evsaza
 
             var videos = await ApiService.GetVideosTest($"{currentMenuItem.Text}", currentVideoPage, 8);
 
-            var iNoOfThumbnailsInPage = videos.Count;
 
 
 
@@ -989,7 +986,6 @@ namespace evsaza
 
 
                 _activeVideoList.AddVideo(videoData);
-                videoCount++;
 
             }
 
@@ -1028,7 +1024,6 @@ namespace evsaza
                 samePage = true;
             }
             currentMenuItem = menuItem;
-            int videoCount = 0;
 
             // currentMenuItem is updated before this return, so a later call with the same item is
             // treated as the same page.
@@ -1077,7 +1072,6 @@ namespace evsaza
 
             var videos = await ApiService.GetVideosTest($"{menuItem.Text}",currentVideoPage, 8);
 
-            var iNoOfThumbnailsInPage = videos.Count;
 
 
 
@@ -1122,7 +1116,6 @@ namespace evsaza
 
 
                 _activeVideoList.AddVideo(videoData);
-                videoCount++;
 
             }
 
@@ -1329,15 +1322,13 @@ namespace evsaza
         /// </summary>
         public async Task PlayEmbeddedVideo(VideoData videoData)
         {
-            string url;
-            url = videoData.Link;
+            string url = videoData.Link;
             if (string.IsNullOrWhiteSpace(videoData.Link))
             {
                 return;
             }
             
 
-            url = videoData.Link;
 
 
             if (!string.IsNullOrWhiteSpace(url)) {

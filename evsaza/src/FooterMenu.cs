@@ -139,7 +139,6 @@ namespace evsaza
                 var color = Color.White;
                 if (pair.Key == menuItem)
                 {
-                    var blockFooterTransition = App._transitionOccurring;
                     color = OBLELINColor.Red;
                 }
                 pair.Value.Label.TextColor = color;

@@ -97,7 +97,7 @@ namespace evsaza
             {
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
-                Source = (ImageSource)OBLELINImage.GetImageSource(EImage.ClockIcon),
+                Source = OBLELINImage.GetImageSource(EImage.ClockIcon),
                 Aspect = Aspect.AspectFit,
                 HeightRequest = 22,
                 TranslationY = -2
@@ -228,7 +228,7 @@ namespace evsaza
 
             stack.Children.Add(new Image()
             {
-                Source = (ImageSource)OBLELINImage.GetImageSource(EImage.SmallPlayIcon),
+                Source = OBLELINImage.GetImageSource(EImage.SmallPlayIcon),
                 HeightRequest = imageSizePx,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Center
@@ -354,7 +354,7 @@ namespace evsaza
                 _playVideo.IsVisible = false;
 
                 // The same ImageUrl serves as the background in both modes.
-                _backgroundImage.Source = (ImageSource)Model.ImageUrl;
+                _backgroundImage.Source = Model.ImageUrl;
 
                 // The left label always shows the home side. When IsHome is false,
                 // OpposingTeamName goes on the left and HomeTeamName on the right. The scores
@@ -392,7 +392,7 @@ namespace evsaza
                 _darkOverlay.IsVisible = true;
                 _playVideo.IsVisible = true;
 
-                _backgroundImage.Source = (ImageSource)Model.ImageUrl;
+                _backgroundImage.Source = Model.ImageUrl;
 
                 // Blanks names and scores, even though the score grid is hidden, so a later
                 // fixture populate starts from empty text.
