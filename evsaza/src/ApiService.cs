@@ -187,25 +187,25 @@ namespace evsaza
             switch (cat)
             {
                 case "CLASSIC":
-                    CATEGORY_ID = 31;
+                    CATEGORY_ID = Category.Classic.Id;
                     break;
                 case "COMPETITIONS":
-                    CATEGORY_ID = 30;
+                    CATEGORY_ID = Category.Competitions.Id;
                     break;
                 case "FEATURES":
-                    CATEGORY_ID = 28;
+                    CATEGORY_ID = Category.Features.Id;
                     break;
                 case "INTERVIEWS":
-                    CATEGORY_ID = 27;
+                    CATEGORY_ID = Category.Interviews.Id;
                     break;
                 case "MATCHES":
-                    CATEGORY_ID = 26;
+                    CATEGORY_ID = Category.Matches.Id;
                     break;
                 case "LIVE":
-                    CATEGORY_ID = 32;
+                    CATEGORY_ID = Category.Live.Id;
                     break;
                 case "YOUTH":
-                    CATEGORY_ID = 29;
+                    CATEGORY_ID = Category.Youth.Id;
                     break;
             }
 

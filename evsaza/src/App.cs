@@ -270,17 +270,17 @@ namespace evsaza
             }
 
             // Add page content
-            _mainGrid.Children.Add(_pageContent, 0, 3);
-            _mainGrid.Children.Add(_contentDisabler, 0, 3);
-            _mainGrid.Children.Add(_dropDownMenuView.Content, 0, 3);
+            _mainGrid.Children.Add(_pageContent, 0, (int)ELayoutIndex.Content);
+            _mainGrid.Children.Add(_contentDisabler, 0, (int)ELayoutIndex.Content);
+            _mainGrid.Children.Add(_dropDownMenuView.Content, 0, (int)ELayoutIndex.Content);
 
-            _mainGrid.Children.Add(new BoxView {BackgroundColor = OBLELINColor.PrimaryBlue, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand }, 0, 0);
-            _mainGrid.Children.Add(_titleHeader.LogoContent, 0 ,1);
-            _mainGrid.Children.Add(_titleHeader.TitleContent, 0, 2);
-            _mainGrid.Children.Add(_footerMenu.Content, 0, 4);
+            _mainGrid.Children.Add(new BoxView {BackgroundColor = OBLELINColor.PrimaryBlue, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.FillAndExpand }, 0, (int)ELayoutIndex.StatusBar);
+            _mainGrid.Children.Add(_titleHeader.LogoContent, 0 ,(int)ELayoutIndex.Logo);
+            _mainGrid.Children.Add(_titleHeader.TitleContent, 0, (int)ELayoutIndex.TitleBar);
+            _mainGrid.Children.Add(_footerMenu.Content, 0, (int)ELayoutIndex.FooterMenu);
 
             // Added after the footer so it sits on top of it in row 4.
-            _mainGrid.Children.Add(_footerDisabler, 0, 4);
+            _mainGrid.Children.Add(_footerDisabler, 0, (int)ELayoutIndex.FooterMenu);
 
             // Add background and main page to root grid
             _rootGrid.Children.Add(_backgroundView.Content);
@@ -1231,21 +1231,21 @@ namespace evsaza
         private static MenuItem currentMenuItem = null;
 
         /// <summary>
-        /// Collapses each optional row to height 0 when its flag is absent. Row 3, the content
-        /// area, is star-sized and takes the freed space. Rows are addressed by index, so the row
-        /// order in the constructor must not change.
+        /// Collapses each optional row to height 0 when its flag is absent. The content row is
+        /// star-sized and takes the freed space. Rows are addressed by ELayoutIndex, so the row
+        /// order in the constructor must stay the enum's order.
         /// </summary>
         private void SetScreenLayout(EScreenLayout screenLayout)
         {
             _currentScreenLayout = screenLayout;
 
             // Status Bar
-            _mainGrid.RowDefinitions[0].Height = (screenLayout & EScreenLayout.StatusBar) != 0 ? ROW_HEIGHT_STATUS_BAR : 0;
+            _mainGrid.RowDefinitions[(int)ELayoutIndex.StatusBar].Height = (screenLayout & EScreenLayout.StatusBar) != 0 ? ROW_HEIGHT_STATUS_BAR : 0;
 
             // Logo
             bool showLogo = (screenLayout & EScreenLayout.Logo) != 0;
 
-            _mainGrid.RowDefinitions[1].Height = showLogo ? ROW_HEIGHT_LOGO : 0;
+            _mainGrid.RowDefinitions[(int)ELayoutIndex.Logo].Height = showLogo ? ROW_HEIGHT_LOGO : 0;
 
             if (showLogo)
             {
@@ -1257,10 +1257,10 @@ namespace evsaza
             }
 
             // Title Bar
-            _mainGrid.RowDefinitions[2].Height = (screenLayout & EScreenLayout.TitleBar) != 0 ? ROW_HEIGHT_TITLE_BAR : 0;
+            _mainGrid.RowDefinitions[(int)ELayoutIndex.TitleBar].Height = (screenLayout & EScreenLayout.TitleBar) != 0 ? ROW_HEIGHT_TITLE_BAR : 0;
 
             // Footer Menu
-            _mainGrid.RowDefinitions[4].Height = (screenLayout & EScreenLayout.FooterMenu) != 0 ? ROW_HEIGHT_FOOTER_MENU : 0;
+            _mainGrid.RowDefinitions[(int)ELayoutIndex.FooterMenu].Height = (screenLayout & EScreenLayout.FooterMenu) != 0 ? ROW_HEIGHT_FOOTER_MENU : 0;
         }
 
         /// <summary>
