@@ -181,31 +181,31 @@ namespace evsaza
             string cat = category.ToUpper();
 
             // Set API category ID
-            int CATEGORY_ID = 0;
+            int categoryId = 0;
             int maxMostRecent = 12;
             int vidsPerPage = numOfVids;
             switch (cat)
             {
                 case "CLASSIC":
-                    CATEGORY_ID = Category.Classic.Id;
+                    categoryId = Category.Classic.Id;
                     break;
                 case "COMPETITIONS":
-                    CATEGORY_ID = Category.Competitions.Id;
+                    categoryId = Category.Competitions.Id;
                     break;
                 case "FEATURES":
-                    CATEGORY_ID = Category.Features.Id;
+                    categoryId = Category.Features.Id;
                     break;
                 case "INTERVIEWS":
-                    CATEGORY_ID = Category.Interviews.Id;
+                    categoryId = Category.Interviews.Id;
                     break;
                 case "MATCHES":
-                    CATEGORY_ID = Category.Matches.Id;
+                    categoryId = Category.Matches.Id;
                     break;
                 case "LIVE":
-                    CATEGORY_ID = Category.Live.Id;
+                    categoryId = Category.Live.Id;
                     break;
                 case "YOUTH":
-                    CATEGORY_ID = Category.Youth.Id;
+                    categoryId = Category.Youth.Id;
                     break;
             }
 
@@ -214,9 +214,9 @@ namespace evsaza
                 uri += "&offset=" + ((page - 1) * vidsPerPage);
             }
             uri += "&per_page=" + vidsPerPage;
-            if (CATEGORY_ID > 0)
+            if (categoryId > 0)
             {
-                uri += "&categories[]=" + CATEGORY_ID;
+                uri += "&categories[]=" + categoryId;
             }
 
             HttpResponseMessage message = await _client.GetAsync(uri);
@@ -229,7 +229,7 @@ namespace evsaza
             // Add result data to list
             videos = new List<Video>();
 
-            int videoCompetitionCount = 0;
+            int mostRecentCount = 0;
             foreach (var item in dataItems)
             {
                 try
@@ -238,9 +238,9 @@ namespace evsaza
 
                     if (category.ToUpper().Equals("MOST RECENT"))       //Add up to 12 videos of all categories
                     {
-                        if (videoCompetitionCount < maxMostRecent)
+                        if (mostRecentCount < maxMostRecent)
                         {
-                            videoCompetitionCount++;
+                            mostRecentCount++;
                             videos.Add(video);
                             continue;
                         }

@@ -315,9 +315,9 @@ namespace evsaza
         /// </summary>
         private async Task<bool> Connected()
         {
-            var Image = await ApiService.GetFixtureImage();
+            var imageUrl = await ApiService.GetFixtureImage();
             isConnected = true;
-            if (Image == null)
+            if (imageUrl == null)
             {
                 isConnected = false;
             }

@@ -44,7 +44,7 @@ namespace evsaza
             _homeScreenFeature.Init();
             var homeScreenFeatureModel = new HomeScreenFeature("", "", 0, 0, "", "0", false, "https://i.vimeocdn.com/video/680122799_640.jpg", null, true);
             _homeScreenFeature.Populate(homeScreenFeatureModel, false);
-            await Populate2(8540);
+            await PopulateFromApi(8540);
             _homeScreenFeature.OnViewAllMatchesClicked += () =>
             {
                 OnMenuItemClicked?.Invoke(MenuItem.Matches);
@@ -118,7 +118,7 @@ namespace evsaza
 
             return menu;
         }
-        public async Task Populate2(int index)
+        public async Task PopulateFromApi(int index)
         {
             var lastFixtureFound = true;
             ApiModels.Video video;

@@ -81,11 +81,11 @@ namespace evsaza
             try
             {
                 BlockTracker.SetFlags(EBlockReason.LogginIn);
-                string authToken = await App.ApiService.LogInUser(email, password);
+                string userId = await App.ApiService.LogInUser(email, password);
             
-                if (authToken != null)
+                if (userId != null)
                 {
-                    User = new User(authToken, email, password, true);
+                    User = new User(userId, email, password, true);
                     App.currentUser = User;
                     loggedInSuccessfully = true;
                 }

@@ -25,7 +25,7 @@ namespace evsaza
         private bool _shouldBackButtonBeShown;
         private bool _shouldNextButtonBeShown;
         private Image _logo;
-        private Image _logoImg;
+        private Image _loadingImage;
         private Label _loading;
 
         public event Action OnBackButtonClicked;
@@ -65,25 +65,25 @@ namespace evsaza
             };
 
             _logo = new Image { Source = OBLELINImage.GetImageSource(EImage.SmallLogo), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Aspect = Aspect.AspectFit };
-            _logoImg = new Image { Source = ImageSource.FromFile("loading.png"), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Aspect = Aspect.AspectFit };
+            _loadingImage = new Image { Source = ImageSource.FromFile("loading.png"), HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.CenterAndExpand, Aspect = Aspect.AspectFit };
             _loading = new Label() { Text = "loading...", FontSize = 9, FontFamily = OBLELINFonts.GetFont(FontName.MontserratMedium), TextColor = Color.White, VerticalOptions = LayoutOptions.CenterAndExpand, HorizontalOptions = LayoutOptions.CenterAndExpand };
             _loading.Opacity = 0;
             // A zero-length translate places the label 40 units down at once, with no visible
             // animation.
             _loading.TranslateTo(0, 40, 0);
-            _logoImg.Opacity = 0;
-            _logoImg.HorizontalOptions = LayoutOptions.Start;
-            _logoImg.Margin = new Thickness(16, 0, 0, 0);
+            _loadingImage.Opacity = 0;
+            _loadingImage.HorizontalOptions = LayoutOptions.Start;
+            _loadingImage.Margin = new Thickness(16, 0, 0, 0);
             // Scales the spinner image to 65% at once, so it sits smaller than the logo in column
             // 0.
-            _logoImg.ScaleTo(.65, 0);
+            _loadingImage.ScaleTo(.65, 0);
 
             _backButton = InitializeBackButton();
             _nextButton = InitializeNextButton();
 
             // Column order is spinner 0, back 1, logo 2, next 3, burger menu 4.
             LogoContent.Children.Add(_backButton, 1, 0);
-            LogoContent.Children.Add(_logoImg, 0, 0);
+            LogoContent.Children.Add(_loadingImage, 0, 0);
             LogoContent.Children.Add(_logo, 2, 0);
 
             _burgerMenuButton = new BurgerMenuButton();
@@ -108,19 +108,19 @@ namespace evsaza
         /// </summary>
         public void ShowLoading()
         {
-            _logoImg.FadeTo(1, BACK_BUTTON_FADE_TIME, Easing.Linear);
+            _loadingImage.FadeTo(1, BACK_BUTTON_FADE_TIME, Easing.Linear);
             _logo.FadeTo(.75, BACK_BUTTON_FADE_TIME, Easing.Linear);
             // Rotation is absolute, so a second call while already at 360 does not spin again
             // until HideLoading resets it.
-            _logoImg.RotateTo(360, 3000, Easing.Linear);
+            _loadingImage.RotateTo(360, 3000, Easing.Linear);
         }
 
         public void HideLoading()
         {
-            _logoImg.FadeTo(0, BACK_BUTTON_FADE_TIME, Easing.Linear);
+            _loadingImage.FadeTo(0, BACK_BUTTON_FADE_TIME, Easing.Linear);
             _logo.FadeTo(1, BACK_BUTTON_FADE_TIME, Easing.Linear);
             // Snaps rotation back to 0 at once so the next ShowLoading spins a full turn.
-            _logoImg.RotateTo(0, 0);
+            _loadingImage.RotateTo(0, 0);
         }
 
 
