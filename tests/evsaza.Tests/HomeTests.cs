@@ -5,7 +5,7 @@ using Xunit;
 namespace evsaza.Tests
 {
     /// <summary>
-    /// Job 6: the home screen.
+    /// The home screen.
     /// </summary>
     [Collection("app")]
     public class HomeTests

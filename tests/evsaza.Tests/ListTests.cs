@@ -5,7 +5,7 @@ using Xunit;
 namespace evsaza.Tests
 {
     /// <summary>
-    /// Jobs 7 and 8: category lists and their videos.
+    /// Category lists and their videos.
     /// </summary>
     [Collection("app")]
     public class ListTests

@@ -4,7 +4,7 @@ using Xunit;
 namespace evsaza.Tests
 {
     /// <summary>
-    /// Jobs 9 to 11: the drop-down menu, competitions and the back key.
+    /// The drop-down menu, competitions and the back key.
     /// </summary>
     [Collection("app")]
     public class MenuTests

@@ -5,7 +5,7 @@ using Xunit;
 namespace evsaza.Tests
 {
     /// <summary>
-    /// Jobs 1 to 5: start, landing, login screen, log in, remember me.
+    /// Start, landing, login screen, log in, remember me.
     /// </summary>
     [Collection("app")]
     public class StartTests
