@@ -18,8 +18,8 @@ namespace evsaza
         public override void Setup()
         {
             base.Setup();
-            // Runs from the GridPage constructor, before this class's field initializers have
-            // finished, so _footerButtons is still null when MenuItemButton writes to it.
+            // Runs from the GridPage constructor; this class's field initializers run before that
+            // constructor, so _footerButtons is ready when MenuItemButton writes to it.
             Content.Children.Add(new Frame
                         {
                 Padding = new Thickness(0),
